@@ -1,0 +1,5 @@
+namespace PelraLia.Eam.ConfigTool.Services {
+    public interface IRegistryService {
+        int GetIisMajorVersion();
+    }
+}

@@ -1,0 +1,59 @@
+namespace PelraLia.Eam.ConfigTool.Services {
+    public interface ISettingsService {
+        string AMAppPoolName { get; }
+        string AMiOSAppPoolName { get; }
+        string AMBaseDirectory { get; }
+        string AMBaseDirectory32 { get; }
+        string AMBaseDirectory64 { get; }
+        string AMCoreCoreConnectionStringName { get; }
+        string AMCoreDatabaseDirectoryName { get; }
+        string AMCoreDatabaseName { get; }
+        string AMCoreDeployDatabaseBat { get; }
+        string AMCoreGenerateDatabaseScriptBat { get; }
+        string AMCorePortalUrlFormat { get; }
+        string AMCoreWebApplicationName { get; }
+        string AMCoreWebDirectoryName { get; }
+        string AMDeployDatabaseBatTemplate { get; }
+        string AMGenerateDatabaseScriptBatTemplate { get; }
+        string AMInstancesDirectoryName { get; }
+        string AMInventoryCoreConnectionStringName { get; }
+        string AMInventoryDatabaseDirectoryName { get; }
+        string AMInventoryDatabaseName { get; }
+        string AMInventoryDeployDatabaseBat { get; }
+        string AMInventoryGenerateDatabaseScriptBat { get; }
+        string AMInventoryInventoryConnectionStringName { get; }
+        string AMInventoryWebApplicationName { get; }
+        string AMInventoryWebDirectoryName { get; }
+
+        string AMiOSWebDirectoryName { get; }
+        string AMiOSDatabaseDirectoryName { get; }
+        string AMiOSWebApplicationName { get; }
+        string AMReleasesDirectoryName { get; }
+        string AMToolsDirectoryName { get; }
+        string AMWorkCoreConnectionStringName { get; }
+        string AMWorkDatabaseDirectoryName { get; }
+        string AMWorkDatabaseName { get; }
+        string AMWorkDeployDatabaseBat { get; }
+        string AMWorkGenerateDatabaseScriptBat { get; }
+        string AMWorkIntegrationRunnerDescription { get; }
+        string AMWorkIntegrationRunnerExePath { get; }
+        string AMWorkIntegrationRunnerNameFormat { get; }
+        string AMWorkIntegrationRunnerWebServiceUrlFormat { get; }
+        string AMWorkWebApplicationName { get; }
+        string AMWorkWebDirectoryName { get; }
+        string AMWorkWorkConnectionStringName { get; }
+        string DefaultInstanceName { get; }
+        string DefaultWebSiteName { get; }
+        string ConfigToolConfigFileName { get; }
+        string ConfigToolLogFileName { get; }
+        string EamInventoryDatabaseDirectoryName { get; }
+        string EamWorkDatabaseDirectoryName { get; }
+        int IisMajorVersionFallback { get; }
+        string InetMgrExe32 { get; }
+        string InetMgrExe64 { get; }
+        string TextEditorExe { get; }
+        string iOSBonzaiConnectionString { get; }
+        string iOSBorisContainerConnectionString { get; }
+        string WOMEndpointFormat { get; }
+    }
+}

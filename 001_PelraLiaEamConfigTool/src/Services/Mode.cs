@@ -1,0 +1,9 @@
+namespace PelraLia.Eam.ConfigTool.Services
+{
+    public enum Mode
+    {
+        Merge,
+        Update,
+        Replace
+    }
+}

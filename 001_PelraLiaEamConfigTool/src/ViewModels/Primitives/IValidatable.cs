@@ -1,0 +1,5 @@
+namespace PelraLia.Eam.ConfigTool.ViewModels.Primitives {
+    public interface IValidatable {
+        bool IsValid { get; }
+    }
+}

@@ -1,0 +1,30 @@
+using PelraLia.Eam.ConfigTool.Services;
+using PelraLia.Eam.ConfigTool.Models;
+using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
+
+namespace PelraLia.Eam.ConfigTool.ViewModels.SetDefaultInstance
+{
+	public class StartViewModel : WizardScreenViewModel
+	{
+		public StartViewModel(IServices services)
+			: base("Start", "This wizard will guide you through the steps to set a default instance of Advanced Mobile Server.", services)
+		{
+			Initialize();
+		}
+
+		public override void Initialize()
+		{
+
+		}
+
+		public override string Validate()
+		{
+			return null;
+		}
+
+		public override void ApplyChanges()
+		{
+
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PelraLia.Eam.ConfigTool.Views.CreateInstance
+{
+    /// <summary>
+    /// Interaction logic for StartView.xaml
+    /// </summary>
+    public partial class StartView : UserControl
+    {
+        public StartView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,18 @@
+/*
+ * Code-behind for the manage-instance page that selects an instance, and it only loads its markup.
+ */
+using System.Windows;
+using System.Windows.Controls;
+namespace PelraLia.Eam.ConfigTool.Views.ManageInstance
+{
+    /// <summary>
+    /// Interaction logic for SelectInstanceView.xaml
+    /// </summary>
+    public partial class SelectInstanceView : UserControl
+    {
+        public SelectInstanceView()
+        {
+            InitializeComponent();
+        }
+    }
+}
