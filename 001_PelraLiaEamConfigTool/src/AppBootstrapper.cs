@@ -1,7 +1,7 @@
 /*
  * Starts the tool by sending Caliburn.Micro's own logging to log4net and then building the Ninject
- * kernel that Caliburn.Micro uses for every lookup. Bootstrapper<ShellViewModel> makes
- * ShellViewModel the root screen. The framework calls Configure first. After that, GetInstance,
+ * kernel that Caliburn.Micro uses for every lookup. Initialize runs in the constructor, and
+ * OnStartup shows ShellViewModel as the root screen. Configure runs first. After that, GetInstance,
  * GetAllInstances and BuildUp send each request to the same Kernel. Every binding is a singleton,
  * so each view model that asks for a service gets the one shared instance.
  */
@@ -20,7 +20,7 @@ using LogManager = log4net.LogManager;
 
 namespace PelraLia.Eam.ConfigTool
 {
-    public class AppBootstrapper : Bootstrapper<ShellViewModel>
+    public class AppBootstrapper : BootstrapperBase
     {
         private static readonly log4net.ILog logger = LogManager.GetLogger(typeof(AppBootstrapper));
 
@@ -35,6 +35,13 @@ namespace PelraLia.Eam.ConfigTool
             logger.InfoFormat("-----------------------------------------------");
             logger.InfoFormat("Starting Config Tool v{0}", Assembly.GetExecutingAssembly().GetName().Version);
             logger.InfoFormat("-----------------------------------------------");
+
+            Initialize();
+        }
+
+        protected override void OnStartup(object sender, StartupEventArgs e)
+        {
+            DisplayRootViewFor<ShellViewModel>();
         }
 
         protected override void Configure()

@@ -59,13 +59,13 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 				}
 				else
 				{
-					throw new ApplicationException(string.Format("This utility does not support IIS version: {0}", iisVersion));
+					throw new NotSupportedException(string.Format("This utility does not support IIS version: {0}", iisVersion));
 				}
 			}
 			catch (Exception ex)
 			{
-				// coded this way in case the application exception above was thrown
-				if (ex is ApplicationException)
+				// coded this way in case the not-supported exception above was thrown
+				if (ex is NotSupportedException)
 				{
 					// An unsupported version is rethrown so that the registry fallback cannot mask
 					// it.
@@ -73,8 +73,8 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 				}
 				else
 				{
-					// Any other failure, such as a missing registry key or value, falls back to
-					// the configured major version.
+					// Any other failure, such as the ApplicationException RegistryService throws
+					// for a missing key or value, falls back to the configured major version.
 					logger.WarnFormat("Could not determine IIS version from registry, falling back to configuration value IisMajorVersionFallback");
 
 					// A fallback below 6 leaves Instance null, so later calls fail with

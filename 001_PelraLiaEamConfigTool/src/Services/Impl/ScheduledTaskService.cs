@@ -114,6 +114,16 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 			return (this.GetIntegrationRunnerScheduledTask(instanceName) != null);
 		}
 
+		public void EnableIntegrationRunnerScheduledTask(string instanceName)
+		{
+			this.SetIntegrationRunnerScheduledTaskEnabled(instanceName, true);
+		}
+
+		public void DisableIntegrationRunnerScheduledTask(string instanceName)
+		{
+			this.SetIntegrationRunnerScheduledTaskEnabled(instanceName, false);
+		}
+
 		/// <summary>
 		/// Errors, including a missing task, are swallowed.
 		/// </summary>
@@ -128,6 +138,22 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 				}
 				catch
 				{
+				}
+			}
+		}
+
+		/// <summary>
+		/// A missing task is left alone.
+		/// </summary>
+		private void SetIntegrationRunnerScheduledTaskEnabled(string instanceName, bool enabled)
+		{
+			using (TaskService ts = new TaskService())
+			{
+				string taskName = this.GetIntegrationRunnerScheduledTaskName(instanceName);
+				Task task = ts.GetTask(taskName);
+				if (task != null)
+				{
+					task.Enabled = enabled;
 				}
 			}
 		}

@@ -9,12 +9,8 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CompareSettings
     using System.Windows.Interop;
 
     using PelraLia.Eam.ConfigTool.Events.CopySettings;
-    using PelraLia.Eam.ConfigTool.Events.InstallFiles;
-    using PelraLia.Eam.ConfigTool.Events.PrepareSites;
-    using PelraLia.Eam.ConfigTool.Events.Settings;
     using PelraLia.Eam.ConfigTool.Models;
     using PelraLia.Eam.ConfigTool.Services;
-    using PelraLia.Eam.ConfigTool.ViewModels.ModifySites;
     using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 
     using Caliburn.Micro;
@@ -376,6 +372,6 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CompareSettings
         /// <summary>
         /// The logger.
         /// </summary>
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SelectInstancesViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SelectInstancesViewModel));
     }
 }

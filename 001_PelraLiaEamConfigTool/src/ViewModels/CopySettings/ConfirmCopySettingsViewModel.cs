@@ -297,6 +297,6 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
         /// <summary>
         /// The logger.
         /// </summary>
-        private static readonly ILog logger = LogManager.GetLogger(typeof(ConfirmCopySettingsViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(ConfirmCopySettingsViewModel));
     }
 }

@@ -1,7 +1,6 @@
 namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
 {
     using PelraLia.Eam.ConfigTool.Services;
-    using PelraLia.Eam.ConfigTool.ViewModels.ManageData;
     using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 
     using Caliburn.Micro;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PelraLia.Eam.ConfigTool.Events.CopySettings;
 using PelraLia.Eam.ConfigTool.Services;
-using PelraLia.Eam.ConfigTool.Services.Interfaces;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 using Caliburn.Micro;
 using log4net;
@@ -13,7 +12,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
 {
     public class SelectInstancesViewModel : WizardScreenViewModel
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SelectInstancesViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SelectInstancesViewModel));
 
         private BindableCollection<string> fromInstances;
         private string fromInstance = string.Empty;

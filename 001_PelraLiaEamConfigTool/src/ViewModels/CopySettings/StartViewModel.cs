@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using log4net;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 using PelraLia.Eam.ConfigTool.Services;
-using PelraLia.Eam.ConfigTool.Services.Interfaces;
 
 namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
 {

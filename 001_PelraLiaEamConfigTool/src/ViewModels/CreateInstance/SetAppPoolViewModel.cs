@@ -14,7 +14,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
         IHandle<AccountInfoSetEvent>,
         IHandle<BaseDirectorySetEvent>
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SetAppPoolViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SetAppPoolViewModel));
 
         #region Properties
 

@@ -1,7 +1,6 @@
 #region
 
 using System;
-using System.Extensions;
 using System.IO;
 using System.Linq;
 using PelraLia.Eam.ConfigTool.Events.CreateInstance;
@@ -18,7 +17,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
     public class SetApplicationsViewModel : WizardScreenViewModel, IHandle<InstanceNameSetEvent>,
                                             IHandle<InstanceDirectorySetEvent>, IHandle<AppPoolSetEvent>
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SetApplicationsViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SetApplicationsViewModel));
 
         #region Fields
 

@@ -789,7 +789,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 
         private void UpdateConnectionString()
         {
-            var databaseInfo = new DatabaseInfo(DatabaseServerName, DatabaseServerPort, DatabaseInstanceName);
+            var databaseInfo = new DatabaseInfo(DatabaseServerName, DatabaseServerPort, DatabaseInstanceName, null);
             if (UseSqlAuthentication)
             {
                 databaseInfo.SqlAuthenticationAccountInfo = new AccountInfo(null, SqlAuthenticationUserName, SqlAuthenticationPassword);

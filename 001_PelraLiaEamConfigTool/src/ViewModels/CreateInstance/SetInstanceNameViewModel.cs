@@ -15,7 +15,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 {
     public class SetInstanceNameViewModel : WizardScreenViewModel, IHandle<BaseDirectorySetEvent>, IHandle<ReleaseDirectorySetEvent>
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SetInstanceNameViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SetInstanceNameViewModel));
 
         /// <summary>
         /// Backing store for <see cref="InstanceName"/> property.

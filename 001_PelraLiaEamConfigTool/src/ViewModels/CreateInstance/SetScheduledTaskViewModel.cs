@@ -12,7 +12,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 
     public class SetScheduledTaskViewModel : WizardScreenViewModel, IHandle<WebSitesSetEvent>, IHandle<InstanceNameSetEvent>, IHandle<InstanceDirectorySetEvent>, IHandle<AccountInfoSetEvent>
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SetScheduledTaskViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SetScheduledTaskViewModel));
 
         private string scheduledTaskName;
         private string integrationRunnerExePath;

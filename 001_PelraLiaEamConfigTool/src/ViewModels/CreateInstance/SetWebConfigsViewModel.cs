@@ -15,7 +15,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
     {
         private const string WEB_CONFIG_FILE_NAME = "Web.config";
 
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SetWebConfigsViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SetWebConfigsViewModel));
 
         private string coreConnectionString;
         private string workConnectionString;

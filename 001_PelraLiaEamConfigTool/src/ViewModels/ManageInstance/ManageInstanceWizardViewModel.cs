@@ -1,5 +1,4 @@
 using PelraLia.Eam.ConfigTool.Services;
-using PelraLia.Eam.ConfigTool.Services.Interfaces;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 using log4net;
 using Ninject;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using PelraLia.Eam.ConfigTool.Services;
-using PelraLia.Eam.ConfigTool.Services.Interfaces;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 using Caliburn.Micro;
 using log4net;
@@ -14,7 +13,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.ManageInstance
 {
     public class SelectInstanceViewModel : WizardScreenViewModel
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SelectInstanceViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SelectInstanceViewModel));
         
         private BindableCollection<string> instanceNames;
         private string instanceName = string.Empty;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using PelraLia.Eam.ConfigTool.Entities;
 using PelraLia.Eam.ConfigTool.Events.ManageInstance;
 using PelraLia.Eam.ConfigTool.Services;
-using PelraLia.Eam.ConfigTool.Services.Interfaces;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 using Caliburn.Micro;
 using log4net;
@@ -15,7 +13,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.ManageInstance
     {
         private const string WEB_CONFIG_FILE_NAME = "Web.config";
 
-        private static readonly ILog logger = LogManager.GetLogger(typeof(SetSSLStateViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SetSSLStateViewModel));
 
         private List<string> events;
 

@@ -1,5 +1,4 @@
 using PelraLia.Eam.ConfigTool.Services;
-using PelraLia.Eam.ConfigTool.Services.Interfaces;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 using Caliburn.Micro;
 using log4net;

@@ -19,7 +19,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.Primitives
     /// </summary>
     public abstract class WizardViewModel : ScreenViewModel
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(WizardViewModel));
+        private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(WizardViewModel));
 
         public WizardViewModel(string displayName, IServices services)
             : base(displayName)

@@ -1,6 +1,5 @@
 using System.Linq;
 using PelraLia.Eam.ConfigTool.Services;
-using PelraLia.Eam.ConfigTool.Services.Interfaces;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 using Caliburn.Micro;
 using Ninject;

@@ -26,7 +26,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 		const string DroppedDatabase = "Dropped database {0}";
 		const string fmtSite = "{0}_{1}";
 
-		static readonly ILog logger = LogManager.GetLogger(typeof(RemoveInstanceViewModel));
+		static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(RemoveInstanceViewModel));
 
 		string instanceName = string.Empty;
 

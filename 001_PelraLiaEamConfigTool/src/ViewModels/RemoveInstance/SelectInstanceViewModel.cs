@@ -11,7 +11,7 @@ using System.Runtime.CompilerServices;
 
 namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 	public class SelectInstanceViewModel : WizardScreenViewModel {
-		static readonly ILog logger = LogManager.GetLogger(typeof(SelectInstanceViewModel));
+		static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SelectInstanceViewModel));
 
 		string instanceName = string.Empty;
 		BindableCollection<string> instanceNames;

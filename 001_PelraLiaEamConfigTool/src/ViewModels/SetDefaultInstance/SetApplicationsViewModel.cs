@@ -1,6 +1,5 @@
 using log4net;
 using System;
-using System.Extensions;
 using System.Linq;
 using PelraLia.Eam.ConfigTool.Models;
 using PelraLia.Eam.ConfigTool.Services;
@@ -18,7 +17,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.SetDefaultInstance
 			Initialize();
 		}
 
-		private static readonly ILog logger = LogManager.GetLogger(typeof(SetApplicationsViewModel));
+		private static readonly log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SetApplicationsViewModel));
 
 		#region Properties
 

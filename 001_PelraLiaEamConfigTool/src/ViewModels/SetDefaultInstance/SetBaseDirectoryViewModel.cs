@@ -1,4 +1,3 @@
-using System.Extensions;
 using PelraLia.Eam.ConfigTool.Services;
 using PelraLia.Eam.ConfigTool.Events.SetDefaultInstance;
 using PelraLia.Eam.ConfigTool.ViewModels.Primitives;

@@ -1,4 +1,3 @@
-using System.Extensions;
 using System.IO;
 using System.Linq;
 using PelraLia.Eam.ConfigTool.Models;
