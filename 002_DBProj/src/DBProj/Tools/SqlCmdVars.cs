@@ -148,7 +148,7 @@ namespace DBProj.Tools
 
             if (string.IsNullOrEmpty(args.inputFileName))
             {
-                throw new ArgumentException("InputFileName");
+                throw new ArgumentException("Error: input file name is required", "InputFileName");
             }
 
             if (!File.Exists(args.inputFileName))
