@@ -51,7 +51,7 @@ namespace CommandLine
 	public static class Parser
 	{
 		/// <summary>
-		/// Sets the destination's fields from the arguments; reports each error to the console.
+		/// Sets the destination's fields from the arguments; stops at the first error, reported to the console.
 		/// </summary>
 		/// <returns>false when the arguments are not valid</returns>
 		public static bool ParseArguments( string[] args, object destination )
