@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using PelraLia.Eam.ConfigTool.Config;
 using PelraLia.Eam.ConfigTool.ViewModels;
 using PelraLia.Eam.ConfigTool.ViewModels.CreateInstance;
 

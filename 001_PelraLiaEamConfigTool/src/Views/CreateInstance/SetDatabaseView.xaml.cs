@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.SqlServer.Management.Smo;
 
-using PelraLia.Eam.ConfigTool.Config;
-using PelraLia.Eam.ConfigTool.Config.CreateInstance;
 using PelraLia.Eam.ConfigTool.ViewModels.CreateInstance;
 
 namespace PelraLia.Eam.ConfigTool.Views.CreateInstance
