@@ -1,0 +1,49 @@
+using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
+using PelraLia.Eam.ConfigTool.ViewModels.UploadRelease;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Console")]
+    public class UploadReleaseTests
+    {
+        [Fact]
+        public void Release_zip_is_unzipped_under_Releases()
+        {
+            using (var h = new ConfigToolHarness())
+            {
+                var baseDir = Path.Combine(h.Root.FullName, "base");
+                var drop = Directory.CreateDirectory(Path.Combine(h.Root.FullName, "drop")).FullName;
+                var zipPath = Path.Combine(drop, "Release-1.2.zip");
+                using (var zip = ZipFile.Create(zipPath))
+                {
+                    zip.BeginUpdate();
+                    zip.Add(new StaticString("hello"), "readme.txt");
+                    zip.CommitUpdate();
+                }
+
+                var setBase = h.Get<SetBaseDirectoryViewModel>();
+                var setRelease = h.Get<SetReleaseViewModel>();
+                setBase.Initialize();
+                setRelease.Initialize();
+                setBase.BaseDirectory = baseDir;
+                setBase.CreateDirectory = true;
+                Assert.True(string.IsNullOrEmpty(setBase.Validate()));
+                setBase.ApplyChanges();
+                setRelease.ReleaseZip = zipPath;
+                Assert.Null(setRelease.Validate());
+                setRelease.ApplyChanges();
+
+                Assert.True(File.Exists(Path.Combine(baseDir, "Releases", "Release-1.2", "readme.txt")));
+            }
+        }
+
+        class StaticString : IStaticDataSource
+        {
+            readonly string text;
+            public StaticString(string text) { this.text = text; }
+            public Stream GetSource() { return new MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)); }
+        }
+    }
+}
