@@ -9,19 +9,15 @@ namespace Tests
     public class UploadReleaseTests
     {
         [Fact]
-        public void Release_zip_is_unzipped_under_Releases()
+        public void Release_zip_is_unzipped_under_Releases_and_web_zip_under_its_iOS_web_folder()
         {
             using (var h = new ConfigToolHarness())
             {
                 var baseDir = Path.Combine(h.Root.FullName, "base");
                 var drop = Directory.CreateDirectory(Path.Combine(h.Root.FullName, "drop")).FullName;
                 var zipPath = Path.Combine(drop, "Release-1.2.zip");
-                using (var zip = ZipFile.Create(zipPath))
-                {
-                    zip.BeginUpdate();
-                    zip.Add(new StaticString("hello"), "readme.txt");
-                    zip.CommitUpdate();
-                }
+                MakeZip(zipPath, "readme.txt");
+                MakeZip(Path.Combine(drop, "PelraLia.Woml.Server-Web-1.0.zip"), "bin/web.dll");
 
                 var setBase = h.Get<SetBaseDirectoryViewModel>();
                 var setRelease = h.Get<SetReleaseViewModel>();
@@ -36,6 +32,17 @@ namespace Tests
                 setRelease.ApplyChanges();
 
                 Assert.True(File.Exists(Path.Combine(baseDir, "Releases", "Release-1.2", "readme.txt")));
+                Assert.True(File.Exists(Path.Combine(baseDir, "Releases", "Release-1.2", "AMiOSWeb", "bin", "web.dll")));
+            }
+        }
+
+        static void MakeZip(string path, string entry)
+        {
+            using (var zip = ZipFile.Create(path))
+            {
+                zip.BeginUpdate();
+                zip.Add(new StaticString("hello"), entry);
+                zip.CommitUpdate();
             }
         }
 
