@@ -29,7 +29,7 @@ namespace Tests
                 remove.Initialize();
                 finish.Initialize();
 
-                Assert.Contains("Alpha", select.InstanceNames);
+                Assert.Equal(new[] { "Alpha" }, select.InstanceNames);
                 select.InstanceName = "Alpha";
                 Assert.Null(select.Validate());
                 select.ApplyChanges();

@@ -43,7 +43,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 			InstanceNames = new BindableCollection<string>();
 
 			var site = Services.Iis.GetSites().Where (s => s.Name == Services.Settings.DefaultWebSiteName).First ();
-			var defaultCoreApplications = Services.Iis.GetApplications(site.Name).Where(s => s.Name.StartsWith(Services.Settings.AMCoreWebApplicationName) && !s.Name.StartsWith(Services.Settings.AMCoreWebApplicationName + "_"));
+			var defaultCoreApplications = Services.Iis.GetApplications(site.Name).Where(s => s.Name == Services.Settings.AMCoreWebApplicationName);
 
 			if (defaultCoreApplications.Count() > 0) {
 				InstanceNames.Add(Services.Settings.DefaultInstanceName);
