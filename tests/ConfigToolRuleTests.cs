@@ -81,6 +81,34 @@ namespace Tests
         }
 
         [Fact]
+        public void Database_connection_string_follows_the_server_fields()
+        {
+            using (var h = new ConfigToolHarness())
+            {
+                var setDatabase = h.Get<SetDatabaseViewModel>();
+                setDatabase.Initialize();
+                setDatabase.DatabaseServerName = "";
+                Assert.Null(setDatabase.ConnectionString);
+                Assert.Equal("Connection string is required.", setDatabase.Validate());
+                Assert.False(setDatabase.CanTestConnection);
+
+                setDatabase.DatabaseServerName = "dbhost";
+                setDatabase.DatabaseInstanceName = "SQL1";
+                setDatabase.DatabaseServerPort = "1433";
+                Assert.Contains("Integrated Security=True", setDatabase.ConnectionString);
+                setDatabase.UseSqlAuthentication = true;
+                setDatabase.SqlAuthenticationUserName = "sa";
+                setDatabase.SqlAuthenticationPassword = "pw";
+                var builder = new System.Data.SqlClient.SqlConnectionStringBuilder(setDatabase.ConnectionString);
+                Assert.Equal(@"dbhost\SQL1,1433", builder.DataSource);
+                Assert.Equal("sa", builder.UserID);
+                Assert.Equal("pw", builder.Password);
+                Assert.False(builder.IntegratedSecurity);
+                Assert.Equal("X", new System.Data.SqlClient.SqlConnectionStringBuilder(h.Services.Database.CreateConnectionString(setDatabase.ConnectionString, "X")).InitialCatalog);
+            }
+        }
+
+        [Fact]
         public void Missing_IIS_registry_key_falls_back_to_the_configured_IIS_7_service()
         {
             using (var h = new ConfigToolHarness())
