@@ -63,6 +63,8 @@ namespace Tests
                 select.InstanceName = "Alpha";
                 Assert.Null(select.Validate());
                 select.ApplyChanges();
+                // The boxes start from the files: only the work web.config is set to SSL.
+                Assert.Equal(new[] { false, true, false }, new[] { ssl.UseCoreSSL, ssl.UseWOMSSL, ssl.UseInventorySSL });
                 ssl.UseCoreSSL = true;
                 ssl.UseWOMSSL = false;
                 ssl.UseInventorySSL = true;

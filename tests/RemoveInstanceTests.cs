@@ -53,6 +53,19 @@ namespace Tests
                 Assert.Contains("Removed web application AdvMobileEamInventory_Alpha", lines);
                 Assert.Contains("Removed folder " + Path.Combine(alpha, "AMCoreWeb"), lines);
                 Assert.Contains("Removed folder " + Path.Combine(alpha, "EamInventoryDatabase"), lines);
+
+                // A second removal in the same session works under the second instance's own folder.
+                var beta = Path.Combine(h.Root.FullName, "base", "Instances", "Beta");
+                InstanceSetup.AddInstance(h, "Beta", beta);
+                Directory.CreateDirectory(Path.Combine(beta, "EamInventoryDatabase"));
+                select.Initialize();
+                select.InstanceName = "Beta";
+                select.ApplyChanges();
+                remove.RemoveCore = false;
+                remove.ApplyChanges();
+                Assert.False(iis.ApplicationExists("Default Web Site", "AdvMobileEamInventory_Beta"));
+                Assert.False(Directory.Exists(Path.Combine(beta, "EamInventoryDatabase")));
+                Assert.Contains("Removed folder " + Path.Combine(beta, "EamInventoryDatabase"), finish.FinalResults.Split('\n'));
             }
         }
     }

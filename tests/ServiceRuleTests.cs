@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Web.Administration;
 using PelraLia.Eam.ConfigTool.Models;
+using PelraLia.Eam.ConfigTool.Services;
 using PelraLia.Eam.ConfigTool.Services.Impl;
 using Xunit;
 
@@ -40,6 +42,34 @@ namespace Tests
                 metadata = model.Descendants("serviceMetadata").Single();
                 Assert.Equal(new[] { "true", "false" }, new[] { (string)metadata.Attribute("httpGetEnabled"), (string)metadata.Attribute("httpsGetEnabled") });
                 Assert.False(config.IsSSL(file));
+            }
+        }
+
+        [Fact]
+        public void Database_failures_reach_the_user_and_deploying_iOS_scripts_stops_at_the_first()
+        {
+            using (var h = new ConfigToolHarness())
+            {
+                var scripts = Directory.CreateDirectory(Path.Combine(h.Root.FullName, "AMiOSDatabase"));
+                File.WriteAllText(Path.Combine(scripts.FullName, "1.sql"), "SELECT 1");
+                File.WriteAllText(Path.Combine(scripts.FullName, "2.sql"), "SELECT 2");
+                var database = h.Get<PelraLia.Eam.ConfigTool.ViewModels.CreateInstance.SetDatabaseViewModel>();
+                database.Initialize();
+                database.InstanceDirectory = h.Root;
+                database.WorkDatabaseName = "PELVAREX_AM_WOM_Alpha";
+                // No SQL Server listens on port 1 of this machine; the short timeout ends the retries.
+                database.ConnectionString = "Data Source=localhost,1;Connect Timeout=1;Integrated Security=True";
+
+                database.DeployiOSScripts();
+
+                Assert.False(database.DeployiOSCompleted);
+                Assert.StartsWith("Failed to execute SQL script " + scripts.FullName, Assert.Single(h.Dialog.Messages));
+
+                // Copy and compare fail as errors, which the wizard shows, rather than as "copied" or "differs".
+                var db = h.Services.Database;
+                Assert.ThrowsAny<System.Data.Common.DbException>(() => db.PreCopy(database.ConnectionString, new List<string> { "Settings" }));
+                Assert.ThrowsAny<System.Data.Common.DbException>(() => db.CopySettings(database.ConnectionString, database.ConnectionString, "Settings", new List<string>(), Mode.Merge));
+                Assert.ThrowsAny<System.Data.Common.DbException>(() => db.CompareSettings(database.ConnectionString, database.ConnectionString, "Settings", new List<string>(), Mode.Merge));
             }
         }
 

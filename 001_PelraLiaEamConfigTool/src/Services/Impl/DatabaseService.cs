@@ -193,6 +193,7 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
             catch (Exception ex)
             {
                 logger.Error(string.Format("Failed to empty tables {0}", string.Join(",", tableNames)), ex);
+                throw;
             }
         }
 
@@ -211,6 +212,7 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 
         /// <summary>
         /// Runs the script one batch at a time; batches are separated by lines holding only GO.
+        /// A failure is told to the user.
         /// </summary>
         public bool ExecuteSQLScript(string connectionString, string scriptPath)
         {
@@ -232,6 +234,7 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
             catch (Exception ex)
             {
                 logger.Error(string.Format("Failed to execute SQL script: {0}", scriptPath), ex);
+                DialogService.AlertError(string.Format("Failed to execute SQL script {0}: {1}", scriptPath, ex.Message), "Deploy iOS Scripts");
                 return false;
             }
         }
@@ -288,8 +291,8 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
         /// under the mode, matching rows by the target's primary key and leaving the excluded
         /// columns alone: Update changes the rows both hold, Merge also inserts the source rows the
         /// target lacks, and Replace also deletes the target rows the source lacks. Runs them in
-        /// one transaction when apply is set. Returns how many statements there were, or -1 when
-        /// the tables could not be read or written.
+        /// one transaction when apply is set. Returns how many statements there were; a failure to
+        /// read or write the tables is logged and rethrown.
         /// </summary>
         private int SyncTable(string fromConnection, string toConnection, string tableName, List<string> exclusions, Mode mode, bool apply)
         {
@@ -385,7 +388,7 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
             catch (Exception ex)
             {
                 logger.Error(string.Format("Failed to {0} table {1}", apply ? "copy" : "compare", tableName), ex);
-                return -1;
+                throw;
             }
         }
 
@@ -407,7 +410,7 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
         /// <summary>
         /// Formats one "{0} column, {1} value" piece per column, joined by the separator; each
         /// value becomes a parameter, except NULL, which is written as is so it suits any column
-        /// type.
+        /// type. A DateTime goes as datetime2, which keeps every date and its full precision.
         /// </summary>
         private static string AddParameters(SqlCommand command, DataRow row, IEnumerable<DataColumn> columns, string format, string separator)
         {
@@ -419,7 +422,11 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
                 if (!(value is DBNull))
                 {
                     parameter = "@p" + command.Parameters.Count;
-                    command.Parameters.AddWithValue(parameter, value);
+                    SqlParameter sqlParameter = command.Parameters.AddWithValue(parameter, value);
+                    if (value is DateTime)
+                    {
+                        sqlParameter.SqlDbType = SqlDbType.DateTime2;
+                    }
                 }
 
                 pieces.Add(string.Format(format, QuoteName(column.ColumnName), parameter));

@@ -777,7 +777,10 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
             foreach (var shortFile in files)
             {
                 string file = System.IO.Path.Combine(iosScriptsDirectory, shortFile);
-                Services.Database.ExecuteSQLScript(workConnectionString, file);
+                if (!Services.Database.ExecuteSQLScript(workConnectionString, file))
+                {
+                    return;
+                }
             }
 
             DeployiOSCompleted = true;

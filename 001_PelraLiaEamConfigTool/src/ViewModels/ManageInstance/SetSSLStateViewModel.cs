@@ -166,6 +166,11 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.ManageInstance
             // set paths for Inventory
             var inventoryWebConfigPath = Path.Combine(this.InstanceDirectory.FullName, this.Services.Settings.AMInventoryWebDirectoryName);
             this.InventoryWebConfig = new FileInfo(Path.Combine(inventoryWebConfigPath, WEB_CONFIG_FILE_NAME));
+
+            // start from each web.config's current state
+            this.UseCoreSSL = this.Services.Config.IsSSL(this.CoreWebConfig);
+            this.UseWOMSSL = this.Services.Config.IsSSL(this.WorkWebConfig);
+            this.UseInventorySSL = this.Services.Config.IsSSL(this.InventoryWebConfig);
         }
 
         private void AddLogEvent(string message)

@@ -81,6 +81,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 
 		public override void ApplyChanges() {
 			events = new List<string>();
+			rootFolderPath = string.Empty;
 			if (RemoveCore) {
 				RemoveApplication(Services.Settings.AMCoreWebApplicationName, RemoveCoreDB);
 			}
