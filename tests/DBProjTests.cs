@@ -94,10 +94,10 @@ namespace Tests
         {
             var input = WriteVars("in.sqlcmdvars", "DatabaseName", "Core", "Path", @"C:\Data");
 
-            var run = Run(@"in.sqlcmdvars /p:Path=D:\x /properties:New=1 /p:DatabaseName= " + (outputFileName == "" ? "" : "/o:" + outputFileName));
+            var run = Run(@"in.sqlcmdvars /p:Path=D:\x /properties:New=1 /p:DatabaseName= /p:Conn=Server=.;Database=Core " + (outputFileName == "" ? "" : "/o:" + outputFileName));
 
             Assert.Equal(("", 0), run);
-            Assert.Equal(new Dictionary<string, string> { { "Path", @"D:\x" }, { "New", "1" } },
+            Assert.Equal(new Dictionary<string, string> { { "Path", @"D:\x" }, { "New", "1" }, { "Conn", "Server=.;Database=Core" } },
                 ReadVars(outputFileName == "" ? "in.sqlcmdvars" : outputFileName));
             if (outputFileName != "")
             {

@@ -71,7 +71,8 @@ namespace DBProj.Tools
             {
                 foreach (var property in args.properties)
                 {
-                    var pv = property.Split(new char[] { '=' });
+                    // split at the first '=' only, so a value may itself hold '='
+                    var pv = property.Split(new char[] { '=' }, 2);
                     if (pv.Length == 2)
                     {
                         string value;
@@ -79,8 +80,11 @@ namespace DBProj.Tools
 
                         if (value == null)
                         {
-                            // property does not exist, new one
-                            sqlCmdProperties.Add(pv[0], pv[1]);
+                            // property does not exist, new one; an empty value adds nothing
+                            if (!string.IsNullOrEmpty(pv[1]))
+                            {
+                                sqlCmdProperties.Add(pv[0], pv[1]);
+                            }
                         }
                         else if (string.IsNullOrEmpty(pv[1]))
                         {
