@@ -37,6 +37,11 @@ namespace Tests
                 foreach (var screen in new PelraLia.Eam.ConfigTool.ViewModels.Primitives.WizardScreenViewModel[] { h.Get<StartViewModel>(), setBase, setRelease, setName, setAccount, setPool, setApps, setDatabase, setWebConfigs, setTask, finish })
                     screen.Initialize();
 
+                // Creating the folder still needs its name.
+                setBase.BaseDirectory = " ";
+                setBase.CreateDirectory = true;
+                Assert.Equal("Directory is required.", setBase.Validate());
+                setBase.CreateDirectory = false;
                 setBase.BaseDirectory = baseDir;
                 Assert.Null(setBase.Validate());
                 setBase.ApplyChanges();

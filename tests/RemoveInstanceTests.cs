@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using Microsoft.Web.Administration;
 using PelraLia.Eam.ConfigTool.Models;
 using PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance;
 using Xunit;
@@ -34,6 +36,13 @@ namespace Tests
                 Assert.Null(select.Validate());
                 select.ApplyChanges();
                 Assert.True(remove.CanRemoveCore && remove.CanRemoveWOM && remove.CanRemoveInventory);
+                // Unticking an application unticks its database, and the box is told so.
+                remove.RemoveWOMDB = true;
+                var changed = new List<string>();
+                remove.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+                remove.RemoveWOM = false;
+                Assert.False(remove.RemoveWOMDB);
+                Assert.Contains("RemoveWOMDB", changed);
                 remove.RemoveCore = true;
                 remove.RemoveInventory = true;
                 Assert.Null(remove.Validate());
@@ -66,6 +75,24 @@ namespace Tests
                 Assert.False(iis.ApplicationExists("Default Web Site", "AdvMobileEamInventory_Beta"));
                 Assert.False(Directory.Exists(Path.Combine(beta, "EamInventoryDatabase")));
                 Assert.Contains("Removed folder " + Path.Combine(beta, "EamInventoryDatabase"), finish.FinalResults.Split('\n'));
+            }
+        }
+
+        [Fact]
+        public void With_no_default_web_site_the_wizard_opens_and_has_no_instances()
+        {
+            using (var h = new ConfigToolHarness())
+            {
+                using (var iis = new ServerManager())
+                {
+                    iis.Sites.Remove(iis.Sites["Default Web Site"]);
+                    iis.CommitChanges();
+                }
+
+                var select = h.Get<SelectInstanceViewModel>();
+
+                Assert.Empty(select.InstanceNames);
+                Assert.Equal("No known instances to remove", select.Validate());
             }
         }
     }

@@ -17,7 +17,9 @@ namespace Tests
                 var drop = Directory.CreateDirectory(Path.Combine(h.Root.FullName, "drop")).FullName;
                 var zipPath = Path.Combine(drop, "Release-1.2.zip");
                 MakeZip(zipPath, "readme.txt");
-                MakeZip(Path.Combine(drop, "PelraLia.Woml.Server-Web-1.0.zip"), "bin/web.dll");
+                // 1.10 is the latest web zip, though it sorts before 1.9 as text.
+                MakeZip(Path.Combine(drop, "PelraLia.Woml.Server-Web-1.10.zip"), "bin/web.dll");
+                MakeZip(Path.Combine(drop, "PelraLia.Woml.Server-Web-1.9.zip"), "bin/old.dll");
 
                 var setBase = h.Get<SetBaseDirectoryViewModel>();
                 var setRelease = h.Get<SetReleaseViewModel>();
@@ -33,6 +35,7 @@ namespace Tests
 
                 Assert.True(File.Exists(Path.Combine(baseDir, "Releases", "Release-1.2", "readme.txt")));
                 Assert.True(File.Exists(Path.Combine(baseDir, "Releases", "Release-1.2", "AMiOSWeb", "bin", "web.dll")));
+                Assert.False(File.Exists(Path.Combine(baseDir, "Releases", "Release-1.2", "AMiOSWeb", "bin", "old.dll")));
             }
         }
 

@@ -205,7 +205,7 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 
         public XDocument GetCopySettings()
         {
-            Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("PelraLia.Eam.ConfigTool.CopySettings.xml");
+            using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("PelraLia.Eam.ConfigTool.CopySettings.xml"))
             using (XmlReader xmlReader = XmlReader.Create(s))
             {
                 return XDocument.Load(xmlReader);

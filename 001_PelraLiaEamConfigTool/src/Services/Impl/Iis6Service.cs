@@ -43,14 +43,16 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
                 logger.WarnFormat("App pool already exists for name: {0}, skipping create.", appPoolInfo.Name);
                 return;
             }
-            DirectoryEntry appPoolsDE = new DirectoryEntry(APP_POOLS_PATH, appPoolInfo.AccountInfo.FullUserName, appPoolInfo.AccountInfo.Password);
-            DirectoryEntry appPoolDE = appPoolsDE.Children.Add(appPoolInfo.Name, "IIsApplicationPool");
-            appPoolDE.Username = appPoolInfo.AccountInfo.FullUserName;
-            appPoolDE.Password = appPoolInfo.AccountInfo.Password;
-            appPoolDE.Properties["AppPoolIdentityType"][0] = (int)IisAppPoolAccountType.SpecificUser;
-            appPoolDE.Properties["WAMUserName"][0] = appPoolInfo.AccountInfo.FullUserName;
-            appPoolDE.Properties["WAMUserPass"][0] = appPoolInfo.AccountInfo.Password;
-            appPoolDE.CommitChanges();
+            using (DirectoryEntry appPoolsDE = new DirectoryEntry(APP_POOLS_PATH, appPoolInfo.AccountInfo.FullUserName, appPoolInfo.AccountInfo.Password))
+            using (DirectoryEntry appPoolDE = appPoolsDE.Children.Add(appPoolInfo.Name, "IIsApplicationPool"))
+            {
+                appPoolDE.Username = appPoolInfo.AccountInfo.FullUserName;
+                appPoolDE.Password = appPoolInfo.AccountInfo.Password;
+                appPoolDE.Properties["AppPoolIdentityType"][0] = (int)IisAppPoolAccountType.SpecificUser;
+                appPoolDE.Properties["WAMUserName"][0] = appPoolInfo.AccountInfo.FullUserName;
+                appPoolDE.Properties["WAMUserPass"][0] = appPoolInfo.AccountInfo.Password;
+                appPoolDE.CommitChanges();
+            }
         }
 
         public override void DeleteAppPool(string appPoolName)

@@ -234,9 +234,9 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 					if (sites.Count() > 0)
 					{
 						Microsoft.Web.Administration.Site site = sites.First();
-						// The match is a suffix test that is case-sensitive, so "App" also matches
-						// "/MyApp", and the first match in site order wins.
-						var applications = site.Applications.Where(a => a.Path.EndsWith(applicationName));
+						// The match is "/" + name against Path, ignoring case, as DeleteApplication
+						// matches.
+						var applications = site.Applications.Where(a => ("/" + applicationName).Equals(a.Path, System.StringComparison.InvariantCultureIgnoreCase));
 						if (applications.Count() > 0)
 						{
 							var application = applications.First();

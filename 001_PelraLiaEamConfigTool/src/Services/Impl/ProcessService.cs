@@ -152,8 +152,8 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 				if (waitForExit)
 				{
 					process.WaitForExit();
-					process.Close();
 				}
+				process.Close();
 			}
 			catch (Exception ex)
 			{

@@ -12,18 +12,20 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 		/// </summary>
 		private T GetValue<T>(RegistryKey root, string subKeyName, string valueName)
 		{
-			RegistryKey subKey = root.OpenSubKey(subKeyName);
-			if (subKey == null)
+			using (RegistryKey subKey = root.OpenSubKey(subKeyName))
 			{
-				throw new ApplicationException(string.Format("Unable to open sub key {0} on root {1}", subKeyName, root.Name));
-			}
-			object value = subKey.GetValue(valueName);
-			if (value == null)
-			{
-				throw new ApplicationException(string.Format("Unable to open value {0} on subkey {1}", valueName, subKeyName));
-			}
+				if (subKey == null)
+				{
+					throw new ApplicationException(string.Format("Unable to open sub key {0} on root {1}", subKeyName, root.Name));
+				}
+				object value = subKey.GetValue(valueName);
+				if (value == null)
+				{
+					throw new ApplicationException(string.Format("Unable to open value {0} on subkey {1}", valueName, subKeyName));
+				}
 
-			return (T)value;
+				return (T)value;
+			}
 		}
 
 		#region IRegistryService

@@ -81,15 +81,15 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 
 				if (!skipCreate)
 				{
-					// Runs as NETWORK SERVICE with no password, and replaces any existing task of
-					// the same name.
+					// Runs as NETWORK SERVICE, a service account with no password, and replaces any
+					// existing task of the same name.
 					ts.RootFolder.RegisterTaskDefinition(
 						taskName,
 						td,
 						TaskCreation.CreateOrUpdate,
 						"NETWORK SERVICE",
 						null,
-						TaskLogonType.InteractiveTokenOrPassword,
+						TaskLogonType.ServiceAccount,
 						null
 					);
 				}

@@ -247,7 +247,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CompareSettings
         private string databaseInstanceName = string.Empty;
         private string sqlAuthenticationUserName = string.Empty;
         private string sqlAuthenticationPassword = string.Empty;
-        private string connectionString = string.Empty;
+        private string connectionString;
 
 
 
@@ -262,8 +262,8 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CompareSettings
         /// </summary>
         public override void Initialize()
         {
-            var site = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).First();
-            var instanceList = this.Services.Iis.GetApplications(site.Name)
+            var site = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).FirstOrDefault();
+            var instanceList = (site == null ? Enumerable.Empty<IisApplicationInfo>() : this.Services.Iis.GetApplications(site.Name))
                 .Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_"))
                 .Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));
             this.FromInstances = new BindableCollection<string>();

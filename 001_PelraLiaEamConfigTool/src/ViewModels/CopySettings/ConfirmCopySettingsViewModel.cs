@@ -8,6 +8,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
     using Caliburn.Micro;
 
     using PelraLia.Eam.ConfigTool.Events.CopySettings;
+    using PelraLia.Eam.ConfigTool.Models;
     using PelraLia.Eam.ConfigTool.Services;
     using PelraLia.Eam.ConfigTool.ViewModels.Primitives;
 
@@ -157,8 +158,8 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
                 switch (db.Attribute("name").Value)
                 {
                     case "PELVAREX_AM_CORE":
-                        from = string.Format(fmtInstance, this.Services.Settings.AMCoreDatabaseName, this.fromInstance);
-                        to = string.Format(fmtInstance, this.Services.Settings.AMCoreDatabaseName, this.toInstance);
+                        from = this.fromCoreDatabase;
+                        to = this.toCoreDatabase;
                         break;
                     case "PELVAREX_AM_WOM":
                         if (!hasWOM)
@@ -167,8 +168,8 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
                         }
                         else
                         {
-                            from = string.Format(fmtInstance, this.Services.Settings.AMWorkDatabaseName, this.fromInstance);
-                            to = string.Format(fmtInstance, this.Services.Settings.AMWorkDatabaseName, this.toInstance);
+                            from = this.fromWorkDatabase;
+                            to = this.toWorkDatabase;
                         }
                         break;
                     case "PELVAREX_AM_INVENTORY":
@@ -178,8 +179,8 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
                         }
                         else
                         {
-                            from = string.Format(fmtInstance, this.Services.Settings.AMInventoryDatabaseName, this.fromInstance);
-                            to = string.Format(fmtInstance, this.Services.Settings.AMInventoryDatabaseName, this.toInstance);
+                            from = this.fromInventoryDatabase;
+                            to = this.toInventoryDatabase;
                         }
                         break;
                     default:
@@ -233,9 +234,9 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
 
             // Step 2, copy files
             var fromSiteVDPath = this.Services.Iis.GetVirtualDirectory(this.Services.Settings.DefaultWebSiteName,
-                string.Format(fmtInstance, this.Services.Settings.AMCoreWebApplicationName, this.fromInstance)).Parent;
+                this.Services.Iis.GetApplicationName(AMModuleType.Core, this.fromInstance)).Parent;
             var toSiteVDPath = this.Services.Iis.GetVirtualDirectory(this.Services.Settings.DefaultWebSiteName,
-                string.Format(fmtInstance, this.Services.Settings.AMCoreWebApplicationName, this.toInstance)).Parent;
+                this.Services.Iis.GetApplicationName(AMModuleType.Core, this.toInstance)).Parent;
 
             AddLogEvent(string.Format("Copying files from {0}", fromSiteVDPath.FullName));
             AddLogEvent(string.Format("to {0}", toSiteVDPath.FullName));

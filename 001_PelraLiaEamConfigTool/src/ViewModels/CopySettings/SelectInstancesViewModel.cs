@@ -25,7 +25,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
         private bool useSqlAuthentication;
         private string sqlAuthenticationUserName = string.Empty;
         private string sqlAuthenticationPassword = string.Empty;
-        private string connectionString = string.Empty;
+        private string connectionString;
 
         public SelectInstancesViewModel(IServices services)
             : base("Select Instances", "This step selects the instances of the the Advanced Mobile Server to copy settings from and to.", services)
@@ -193,10 +193,10 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
         public override void Initialize()
         {
             // get available instances
-            var anAppInfo = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).First();
+            var anAppInfo = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).FirstOrDefault();
 
-            // get applications
-            var applications = this.Services.Iis.GetApplications(anAppInfo.Name).Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_")).Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));
+            // get applications; none when IIS has no such site
+            var applications = (anAppInfo == null ? Enumerable.Empty<Models.IisApplicationInfo>() : this.Services.Iis.GetApplications(anAppInfo.Name)).Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_")).Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));
             this.FromInstances = new BindableCollection<string>();
             this.FromInstances.AddRange(applications.GroupBy(c => c).Select(c => c.First()).OrderBy(c => c));
 

@@ -108,6 +108,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
             iOSAppPoolName = null;
             AccountInfo = null;
             AlreadyCreatedAppPool = false;
+            AlreadyCreatediOSAppPool = false;
             IncludeiOSSupport = false;
         }
 

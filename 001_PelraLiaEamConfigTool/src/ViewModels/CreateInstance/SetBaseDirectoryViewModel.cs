@@ -72,7 +72,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
         {
             var result = this.Services.FileSystem.ValidateBaseDirectory(this.BaseDirectory, this.CreateDirectory);
 
-            if (this.createDirectory)
+            if (this.createDirectory && result == null)
             {
                 result = string.Empty;
             }

@@ -339,6 +339,8 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 
                 NotifyOfPropertyChange(() => CanGenerateWorkDatabaseScript);
                 NotifyOfPropertyChange(() => CanEditGenerateWorkDatabaseScriptBat);
+
+                NotifyOfPropertyChange(() => CanDeployiOSScripts);
             }
         }
 

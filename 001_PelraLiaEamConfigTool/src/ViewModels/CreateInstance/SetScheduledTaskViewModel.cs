@@ -155,6 +155,13 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 
         public override void ApplyChanges()
         {
+            // Validate checks nothing once the task is marked as created, so the task cannot be
+            // built without its exe path and URL.
+            if (this.AlreadyCreatedScheduledTask == true && (Extensions.IsNullOrWhiteSpace(this.IntegrationRunnerExePath) || Extensions.IsNullOrWhiteSpace(this.WebServiceUrl)))
+            {
+                logger.WarnFormat("User indicated that the scheduled task was already created - skipping this step");
+                return;
+            }
             this.Services.ScheduledTasks.CreateIntegrationRunnerScheduledTask(
                 this.ScheduledTaskName,
                 new FileInfo(this.IntegrationRunnerExePath),

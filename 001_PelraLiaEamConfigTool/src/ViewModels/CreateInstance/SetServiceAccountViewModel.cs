@@ -30,6 +30,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
             {
                 this.domainOrMachineName = value;
                 NotifyOfPropertyChange(() => this.DomainOrMachineName);
+                NotifyOfPropertyChange(() => this.CanVerifyCredentials);
             }
         }
 
@@ -124,9 +125,9 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
                         return;
                     }
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    this.Services.Dialog.AlertInformation("Credentials Failed!", "Fail");
+                    this.Services.Dialog.AlertError(string.Format("Credentials could not be verified: {0}", e.Message), "Error");
                 }
             }
         }

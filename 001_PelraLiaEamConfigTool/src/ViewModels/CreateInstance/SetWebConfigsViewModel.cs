@@ -308,6 +308,14 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
             this.WorkWebConfig = null;
             this.InventoryWebConfig = null;
             this.iOSWebConfig = null;
+            this.AlreadyUpdatedCoreWebConfig = false;
+            this.AlreadyUpdatedWorkWebConfig = false;
+            this.AlreadyUpdatedInventoryWebConfig = false;
+            this.AlreadyUpdatediOSWebConfig = false;
+            this.UseCoreSSL = false;
+            this.UseWOMSSL = false;
+            this.UseInventorySSL = false;
+            this.UseiOSSSL = false;
 
             this.womApplicationInfo = null;
 

@@ -56,7 +56,11 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.ManageInstance
         {
             // get available instances
             this.InstanceNames = new BindableCollection<string>();
-            var anAppInfo = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).First();
+            var anAppInfo = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).FirstOrDefault();
+            if (anAppInfo == null)
+            {
+                return;
+            }
 
             // get applications
             var applications = this.Services.Iis.GetApplications(anAppInfo.Name).Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_")).Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));

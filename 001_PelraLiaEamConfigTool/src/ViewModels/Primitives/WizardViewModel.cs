@@ -173,7 +173,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.Primitives
                 finally
                 {
                     currentItem.IsBusy = false;
-                    Mouse.OverrideCursor = Cursors.Arrow;
+                    Mouse.OverrideCursor = null;
                 }
             }
 

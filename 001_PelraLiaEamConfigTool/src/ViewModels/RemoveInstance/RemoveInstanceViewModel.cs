@@ -45,7 +45,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 		string sqlAuthenticationUserName = string.Empty;
 		string sqlAuthenticationPassword = string.Empty;
 
-		string connectionString = string.Empty;
+		string connectionString;
 
 		List<string> events;
 		string rootFolderPath = string.Empty;
@@ -148,6 +148,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 						RemoveCore = true;
 					}
 				}
+				NotifyOfPropertyChange(() => RemoveCoreDB);
 			}
 		}
 
@@ -171,6 +172,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 						RemoveWOM = true;
 					}
 				}
+				NotifyOfPropertyChange(() => RemoveWOMDB);
 			}
 		}
 
@@ -194,6 +196,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 						RemoveInventory = true;
 					}
 				}
+				NotifyOfPropertyChange(() => RemoveInventoryDB);
 			}
 		}
 
@@ -368,8 +371,9 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 				}
 
 				return true;
-			} catch {
-
+			} catch (Exception e) {
+				string siteApplicationName = instanceName == string.Empty ? applicationName : string.Format(fmtSite, applicationName, instanceName);
+				AddLogEvent(string.Format(FailedToRemoveApplication, siteApplicationName) + "\n" + e.Message);
 			}
 
 			return false;

@@ -42,7 +42,10 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.RemoveInstance {
 		{
 			InstanceNames = new BindableCollection<string>();
 
-			var site = Services.Iis.GetSites().Where (s => s.Name == Services.Settings.DefaultWebSiteName).First ();
+			var site = Services.Iis.GetSites().Where (s => s.Name == Services.Settings.DefaultWebSiteName).FirstOrDefault ();
+			if (site == null) {
+				return;
+			}
 			var defaultCoreApplications = Services.Iis.GetApplications(site.Name).Where(s => s.Name == Services.Settings.AMCoreWebApplicationName);
 
 			if (defaultCoreApplications.Count() > 0) {

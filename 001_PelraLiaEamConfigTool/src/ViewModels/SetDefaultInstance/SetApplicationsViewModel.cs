@@ -291,6 +291,11 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.SetDefaultInstance
 
 		public override void ApplyChanges()
 		{
+			if(!Services.Iis.IisManagementEnabled)
+			{
+				return;
+			}
+
 			var coreApplicationInfo = new IisApplicationInfo(CoreApplicationName, CoreWebDirectory.FullName, AppPoolInfo, SelectedSiteInfo);
 			if (Services.Iis.ApplicationExists(SelectedSiteInfo.Name, CoreApplicationName))
 			{

@@ -60,7 +60,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.UploadRelease
         public override string Validate()
         {
             var message = Services.FileSystem.ValidateBaseDirectory(BaseDirectory, CreateDirectory);
-            if (createDirectory) message = string.Empty;
+            if (createDirectory && message == null) message = string.Empty;
 
             return message;
         }

@@ -74,7 +74,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.UploadRelease
 
 			// Sort the web zips and extract the latest to the right directory...
 			var webZipFiles = Directory.GetFiles(releaseFile.DirectoryName, "PelraLia.Woml.Server-Web-*.zip").ToList();
-			webZipFiles.Sort();
+			webZipFiles.Sort((a, b) => ZipVersion(a).CompareTo(ZipVersion(b)));
 
 			if (webZipFiles.Count > 0)
 			{
@@ -86,7 +86,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.UploadRelease
 				
 				// Sort the scripts zips and extract the latest to the right directory...
 				var dbScriptZipFiles = Directory.GetFiles(releaseFile.DirectoryName, "PelraLia.Woml.Server-DatabaseScripts-*.zip").ToList();
-				dbScriptZipFiles.Sort();
+				dbScriptZipFiles.Sort((a, b) => ZipVersion(a).CompareTo(ZipVersion(b)));
 				
 				if (dbScriptZipFiles.Count > 0)
 				{
@@ -99,6 +99,17 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.UploadRelease
 			}
         }
         #endregion
+
+        /// <summary>
+        /// The version that ends a zip's name, such as 1.10 in "...-Web-1.10.zip", so that 1.10
+        /// sorts after 1.9; a name without one sorts first.
+        /// </summary>
+        private static Version ZipVersion(string zipFile)
+        {
+            var name = Path.GetFileNameWithoutExtension(zipFile);
+            Version version;
+            return Version.TryParse(name.Substring(name.LastIndexOf('-') + 1), out version) ? version : new Version();
+        }
 
         public void SelectReleaseZip()
         {

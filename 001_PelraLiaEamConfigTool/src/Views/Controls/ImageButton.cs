@@ -81,14 +81,18 @@ namespace PelraLia.Eam.ConfigTool.Views.Controls
             // A pack-style relative URI into this assembly's resources, so an ImageName of
             // "save.png" resolves to
             // "/PelraLia.Eam.ConfigTool;component/Resources/Images/save.png".
-            Uri uri = new Uri(String.Format("/PelraLia.Eam.ConfigTool;component/Resources/Images/{0}", imageName), UriKind.Relative);
+            // With no image name yet (Text set first, or alone) the grid holds the text only.
+            if (!String.IsNullOrEmpty(imageName))
+            {
+                Uri uri = new Uri(String.Format("/PelraLia.Eam.ConfigTool;component/Resources/Images/{0}", imageName), UriKind.Relative);
 
-            var image = new BitmapImage(uri);
+                var image = new BitmapImage(uri);
 
-            Image i = new Image{ Source = image };
-            Grid.SetRow(i, 0);
-            Grid.SetColumn(i, 0);
-            grid.Children.Add(i);
+                Image i = new Image{ Source = image };
+                Grid.SetRow(i, 0);
+                Grid.SetColumn(i, 0);
+                grid.Children.Add(i);
+            }
 
             TextBlock t = new TextBlock { Text = text };
             Grid.SetRow(t, 0);
