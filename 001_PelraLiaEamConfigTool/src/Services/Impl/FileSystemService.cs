@@ -32,8 +32,8 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
             string assemblyPath = Assembly.GetExecutingAssembly().Location;
             DirectoryInfo bin  = new DirectoryInfo(assemblyPath).Parent;
             DirectoryInfo web  = bin.Parent;
-            DirectoryInfo base_ = web.Parent;
-            return base_.FullName;
+            DirectoryInfo baseDirectory = web.Parent;
+            return baseDirectory.FullName;
         }
 
         public void CreateBaseDirectory(string path)

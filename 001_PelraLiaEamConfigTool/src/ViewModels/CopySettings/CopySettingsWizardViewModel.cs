@@ -15,19 +15,19 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
         /// </summary>
         /// <param name="services">The services.</param>
         /// <param name="startViewModel">The start view model.</param>
-        /// <param name="selectDatabasesViewModel">The select instances view model.</param>
+        /// <param name="selectInstancesViewModel">The select instances view model.</param>
         /// <param name="confirmCopySettingsViewModel">The confirm copy settings view model.</param>
         /// <param name="finishViewModel">The finish view model.</param>
         public CopySettingsWizardViewModel(
             IServices services,
             StartViewModel startViewModel,
-            SelectInstancesViewModel selectDatabasesViewModel,
+            SelectInstancesViewModel selectInstancesViewModel,
             ConfirmCopySettingsViewModel confirmCopySettingsViewModel,
             FinishViewModel finishViewModel)
             : base("Manage Advanced Mobile Server Instance", services)
         {
             this.WizardScreenViewModels.Add(startViewModel);
-            this.WizardScreenViewModels.Add(selectDatabasesViewModel);
+            this.WizardScreenViewModels.Add(selectInstancesViewModel);
             this.WizardScreenViewModels.Add(confirmCopySettingsViewModel);
             this.WizardScreenViewModels.Add(finishViewModel);
         }

@@ -193,10 +193,10 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
         public override void Initialize()
         {
             // get available instances
-            var anAppInfo = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).FirstOrDefault();
+            var site = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).FirstOrDefault();
 
             // get applications; none when IIS has no such site
-            var applications = (anAppInfo == null ? Enumerable.Empty<Models.IisApplicationInfo>() : this.Services.Iis.GetApplications(anAppInfo.Name)).Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_")).Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));
+            var applications = (site == null ? Enumerable.Empty<Models.IisApplicationInfo>() : this.Services.Iis.GetApplications(site.Name)).Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_")).Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));
             this.FromInstances = new BindableCollection<string>();
             this.FromInstances.AddRange(applications.GroupBy(c => c).Select(c => c.First()).OrderBy(c => c));
 

@@ -133,10 +133,10 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 
         public override void ApplyChanges()
         {
-            var accountInfo = new IisAppPoolInfo(AppPoolName, AccountInfo);
+            var appPoolInfo = new IisAppPoolInfo(AppPoolName, AccountInfo);
 
             if (!AlreadyCreatedAppPool)
-                Services.Iis.CreateAppPool(accountInfo, false, false);
+                Services.Iis.CreateAppPool(appPoolInfo, false, false);
             else
                 logger.WarnFormat("App pool is already created, or cannot be created for this version of IIS, skipping");
 
@@ -145,8 +145,8 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
             {
                 if (!AlreadyCreatediOSAppPool)
                 {
-                    var iOSAccountInfo = new IisAppPoolInfo(iOSAppPoolName, AccountInfo);
-                    Services.Iis.CreateAppPool(iOSAccountInfo, true, true);
+                    var iOSAppPoolInfo = new IisAppPoolInfo(iOSAppPoolName, AccountInfo);
+                    Services.Iis.CreateAppPool(iOSAppPoolInfo, true, true);
                 }
                 else
                     logger.WarnFormat("iOS app pool is already created, or cannot be created for this version of IIS, skipping");
@@ -154,7 +154,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
             else
                 Services.Iis.AppPoolExists(iOSAppPoolName);
 
-            Services.EventAggregator.Publish(new AppPoolSetEvent(accountInfo, IncludeiOSSupport));
+            Services.EventAggregator.Publish(new AppPoolSetEvent(appPoolInfo, IncludeiOSSupport));
         }
 
         #region Event Handling

@@ -38,7 +38,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
         private bool alreadyCreatedCoreApplication;
         private bool alreadyCreatedWorkApplication;
         private bool alreadyCreatedInventoryApplication;
-        private bool alreadyCreatediOSnventoryApplication;
+        private bool alreadyCreatediOSApplication;
 	    private bool includeiOSSupport;
 
         #endregion
@@ -227,10 +227,10 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 
         public bool AlreadyCreatediOSApplication
         {
-            get { return alreadyCreatediOSnventoryApplication; }
+            get { return alreadyCreatediOSApplication; }
             set
             {
-                alreadyCreatediOSnventoryApplication = value;
+                alreadyCreatediOSApplication = value;
                 NotifyOfPropertyChange(() => AlreadyCreatediOSApplication);
             }
         }

@@ -147,9 +147,9 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
                 return "Web service URL is required.";
             if (this.RepetitionIntervalSeconds < 1)
                 return "Repetition interval seconds must be greater than 1.";
-            var MaxSeconds = TimeSpan.FromDays(1).TotalSeconds;
-            if (this.RepetitionIntervalSeconds >= MaxSeconds)
-                return String.Format("Repetition interval must be less than {0} seconds.", MaxSeconds);
+            var maxSeconds = TimeSpan.FromDays(1).TotalSeconds;
+            if (this.RepetitionIntervalSeconds >= maxSeconds)
+                return String.Format("Repetition interval must be less than {0} seconds.", maxSeconds);
             return null;
         }
 

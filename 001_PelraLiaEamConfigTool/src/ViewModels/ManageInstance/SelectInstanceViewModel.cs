@@ -56,14 +56,14 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.ManageInstance
         {
             // get available instances
             this.InstanceNames = new BindableCollection<string>();
-            var anAppInfo = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).FirstOrDefault();
-            if (anAppInfo == null)
+            var site = this.Services.Iis.GetSites().Where(s => s.Name == this.Services.Settings.DefaultWebSiteName).FirstOrDefault();
+            if (site == null)
             {
                 return;
             }
 
             // get applications
-            var applications = this.Services.Iis.GetApplications(anAppInfo.Name).Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_")).Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));
+            var applications = this.Services.Iis.GetApplications(site.Name).Where(s => s.Name.StartsWith(this.Services.Settings.AMCoreWebApplicationName + "_")).Select(s => s.Name.Substring(s.Name.IndexOf("_") + 1));
             this.InstanceNames.AddRange(applications.GroupBy(c => c).Select(c => c.First()));
         }
 

@@ -82,13 +82,13 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.SetDefaultInstance
 		{
 			Services.EventAggregator.Publish(new InstanceDirectorySetEvent(SelectedInstanceDirectory));
 			Services.EventAggregator.Publish(new InstanceNameSetEvent(SelectedInstanceDirectory.Name));
-			var appPoolName = SelectedInstanceDirectory.FullName.Substring(SelectedInstanceDirectory.FullName.LastIndexOf(@"\"));
-			if (appPoolName.StartsWith(@"\"))
+			var instanceDirectoryName = SelectedInstanceDirectory.FullName.Substring(SelectedInstanceDirectory.FullName.LastIndexOf(@"\"));
+			if (instanceDirectoryName.StartsWith(@"\"))
 			{
-				appPoolName = appPoolName.Substring(1);
+				instanceDirectoryName = instanceDirectoryName.Substring(1);
 			}		
 			Services.EventAggregator.Publish(new AppPoolSetEvent(new IisAppPoolInfo(Services.Iis.GetAppPoolName(SelectedInstanceDirectory.Name), null),
-				Services.Iis.AppPoolExists(string.Format("{0}_{1}",Services.Settings.AMiOSAppPoolName,appPoolName))));
+				Services.Iis.AppPoolExists(string.Format("{0}_{1}",Services.Settings.AMiOSAppPoolName,instanceDirectoryName))));
 
 		}
 
