@@ -240,7 +240,7 @@ namespace PelraLia.Eam.ConfigTool.Services.Impl
 						if (applications.Count() > 0)
 						{
 							var application = applications.First();
-							var virtualDirectories = application.VirtualDirectories.Select(d => d);
+							var virtualDirectories = application.VirtualDirectories;
 							if (virtualDirectories.Count() > 0)
 							{
 								return new System.IO.DirectoryInfo(virtualDirectories.First().PhysicalPath);

@@ -147,7 +147,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
 
             XDocument doc = this.Services.FileSystem.GetCopySettings();
 
-            var databases = doc.Descendants("database").Select(d => d);
+            var databases = doc.Descendants("database");
 
             // Step 1, copy databases
             foreach (var db in databases)
@@ -202,7 +202,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
                     }
 
                     AddLogEvent(string.Format("Copying tables from {0} to {1}", from, to));
-                    var tables = db.Descendants("table").Select(t => t);
+                    var tables = db.Descendants("table");
                     foreach (var table in tables)
                     {
                         var tableName = table.Attribute("name").Value;
@@ -241,7 +241,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CopySettings
             AddLogEvent(string.Format("Copying files from {0}", fromSiteVDPath.FullName));
             AddLogEvent(string.Format("to {0}", toSiteVDPath.FullName));
 
-            var files = doc.Descendants("file").Select(f => f);
+            var files = doc.Descendants("file");
             foreach (var file in files)
             {
                 var mask = file.Attribute("mask").Value;

@@ -482,7 +482,7 @@ namespace PelraLia.Eam.ConfigTool.ViewModels.CreateInstance
 
             var settings = new UserSettings();
             settings.ServerName = this.m_databaseServerName;
-            settings.ServerPort = this.m_databaseServerPort == null ? null : this.m_databaseServerPort.ToString();
+            settings.ServerPort = this.m_databaseServerPort;
             settings.ServerInstanceName = this.m_databaseInstanceName;
 
             Services.EventAggregator.Publish(new ConnectionStringsSetEvent(coreConnectionString, workConnectionString, inventoryConnectionString));

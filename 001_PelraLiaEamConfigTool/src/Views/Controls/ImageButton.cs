@@ -52,7 +52,7 @@ namespace PelraLia.Eam.ConfigTool.Views.Controls
 
         public static void OnImageNameChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            var button = (o is ImageButton ? o as ImageButton : null);
+            var button = o as ImageButton;
             var imageName = e.NewValue  as string;
             // The new image name comes from the event args, while the text is whatever Text
             // currently holds, so setting both properties builds the content twice.
@@ -64,7 +64,7 @@ namespace PelraLia.Eam.ConfigTool.Views.Controls
         /// <param name="o">The button</param>
         public static void OnTextChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            var button = (o is ImageButton ? o as ImageButton : null);
+            var button = o as ImageButton;
             var text = e.NewValue as string;
             SetButtonContent(button, button.ImageName, text);
         }

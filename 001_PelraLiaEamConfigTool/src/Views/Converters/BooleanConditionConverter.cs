@@ -8,10 +8,8 @@ namespace PelraLia.Eam.ConfigTool.Views.Converters
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var conditionalValue = parameter as ConditionalValue;
-            var returnValue = (bool) value ?
+            return (bool) value ?
                 conditionalValue.ConditionTrueValue : conditionalValue.ConditionFalseValue;
-
-            return returnValue;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
